@@ -254,8 +254,9 @@ public class Scene
             MethodInfo m = script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, parameters, null);
             if (m == null || script is dataManager)
                 continue;
-            if (method == "loadLevel" && !data.pageButtons[number.Value - 1].interactable)
-                return "Level" + number + " is locked.";
+            Button level = data.pageButtons.ElementAtOrDefault(number.GetValueOrDefault() - 1);
+            if (method == "loadLevel" && !(level && level.interactable))
+                return "Level" + number + (level ? " is locked." : " has no button.");
             m.Invoke(script, number == null ? null : new object[] { number.Value });
             return null;
         }

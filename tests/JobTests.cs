@@ -118,7 +118,7 @@ public class JobTests
     }
 
     [Fact]
-    public void DropPlacesTheBoxOnlyOnItsOwnPallet()
+    public void DropPlacesTheBoxOnlyOnItsOwnPalletWithRoom()
     {
         using (Play play = new Play())
         {
@@ -129,11 +129,15 @@ public class JobTests
             play.Player.dropBox();
             Assert.Same(box, play.Player.holdedBox);
             play.WalkTo(number);
+            palletManager pallet = play.Player.currentPallet.GetComponent<palletManager>();
+            pallet.BoxFillCount = 7;
+            play.Player.dropBox();
+            Assert.Same(box, play.Player.holdedBox);
+            pallet.BoxFillCount = -1;
             play.Player.dropBox();
             Assert.Null(play.Player.holdedBox);
             Assert.Equal("10", play.Text("Score"));
             play.Wait(1);
-            palletManager pallet = play.Player.currentPallet.GetComponent<palletManager>();
             Assert.Equal(0, pallet.BoxFillCount);
             Assert.Equal(0, Vector3.Distance(box.transform.position, pallet.positions[0].position), 2);
         }

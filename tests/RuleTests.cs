@@ -44,6 +44,34 @@ public class RuleTests
     }
 
     [Fact]
+    public void PusherTurnsBackBeforeItsEndAndReturns()
+    {
+        using (Play play = new Play())
+        {
+            boxPusher pusher = Object.FindObjectsOfType<boxPusher>()[0];
+            pusher.Move();
+            Assert.True(play.WaitFor(() => !pusher.move, 2));
+            Assert.InRange(pusher.transform.localPosition.y, -2.9f, -2.6f);
+            play.Wait(3);
+            Assert.InRange(pusher.transform.localPosition.y, -0.01f, 0f);
+        }
+    }
+
+    [Fact]
+    public void BannerIsMadeOnceAndShownEachTime()
+    {
+        using (Play play = new Play())
+        {
+            AdsManager ads = Object.FindObjectsOfType<AdsManager>()[0];
+            play.Capture();
+            ads.ShowAd();
+            ads.ShowAd();
+            string[] calls = play.Captured().Split('\n').Where(l => l.StartsWith("banner")).ToArray();
+            Assert.Equal(new[] { "banner: create  320x50 Bottom", "banner: load ad", "banner: show", "banner: load ad", "banner: show" }, calls);
+        }
+    }
+
+    [Fact]
     public void LiftAskedForDuringAnotherWaitsItsTurn()
     {
         using (Play play = new Play())

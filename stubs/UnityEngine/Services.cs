@@ -43,7 +43,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "conveyor-game");
+        static string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "conveyor-game");
 
         // Settable by the host; the folder is made when it is asked for.
         public static string persistentDataPath

@@ -159,15 +159,9 @@ namespace UnityEngine
 
     public static class Time
     {
-        static float scale = 1f;
-
         // The frame's delta time times timeScale.
         public static float deltaTime { get; internal set; }
 
-        public static float timeScale
-        {
-            get { return scale; }
-            set { scale = value; }
-        }
+        public static float timeScale { get; set; } = 1f;
     }
 }
