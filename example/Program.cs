@@ -68,11 +68,11 @@ static void Show(Scene scene)
     Console.WriteLine("lane queues 1-8: " + string.Join(" ", scene.queue.lanes.Take(8).Select(q => q.Count)));
     Console.WriteLine("boxes on pallets: " + string.Join(" ", scene.pallets.transform.GetComponentsInChildren<palletManager>()
         .OrderBy(p => p.name).Select(p => p.name.Replace("allet", "") + ":" + (p.BoxFillCount + 1))));
-    Console.WriteLine("placeholders 1-9: " + string.Join(" ", player.placeHolders.Select(p => ColorName(p.GetComponent<Renderer>().material.GetColor("_Color")))));
+    Console.WriteLine("placeholders 1-9: " + string.Join(" ", player.placeHolders.Select(p => ColorName(p.GetComponent<Renderer>().material.GetColor("_Color"), player.yellowColor))));
     Console.WriteLine("timeScale: " + Time.timeScale);
 }
 
-static string ColorName(Color c)
+static string ColorName(Color c, Color yellow)
 {
-    return c.Equals(Color.green) ? "green" : c.Equals(Color.red) ? "red" : c.g > 0.9f && c.r > 0.9f ? "yellow" : c.ToString();
+    return c.Equals(Color.green) ? "green" : c.Equals(Color.red) ? "red" : c.Equals(yellow) ? "yellow" : c.r + "," + c.g + "," + c.b;
 }
