@@ -64,11 +64,6 @@ namespace UnityEngine
             return objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
         }
 
-        internal static List<Collider> Colliders()
-        {
-            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).ToList();
-        }
-
         // Calls a message by name, private ones too, as the engine does; a missing one is skipped.
         internal static object Send(MonoBehaviour b, string name, params object[] args)
         {
@@ -150,7 +145,8 @@ namespace UnityEngine
             r.frame = frame;
             if (!r.body.MoveNext())
             {
-                StopRoutines(x => x == r);
+                r.stopped = true;
+                routines.Remove(r);
                 return;
             }
             WaitForSeconds wait = r.body.Current as WaitForSeconds;
@@ -178,13 +174,13 @@ namespace UnityEngine
         // Sphere contacts between colliders of active objects where at least one has a Rigidbody.
         static void Contacts()
         {
-            List<Collider> colliders = Colliders();
+            Collider[] colliders = Object.FindObjectsOfType<Collider>();
             bool[] bodies = colliders.Select(c => c.GetComponent<Rigidbody>() != null).ToArray();
             Vector3[] centres = colliders.Select(c => c.transform.position).ToArray();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < colliders.Count; i++)
+            for (int i = 0; i < colliders.Length; i++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                for (int j = i + 1; j < colliders.Length; j++)
                 {
                     if ((bodies[i] || bodies[j]) && Vector3.Distance(centres[i], centres[j]) <= colliders[i].radius + colliders[j].radius)
                         now.Add((colliders[i], colliders[j]));
@@ -263,14 +259,14 @@ namespace UnityEngine
     {
         public static Collider[] OverlapSphere(Vector3 position, float radius)
         {
-            return Engine.Colliders().Where(c => Vector3.Distance(c.transform.position, position) <= radius + c.radius).ToArray();
+            return Object.FindObjectsOfType<Collider>().Where(c => Vector3.Distance(c.transform.position, position) <= radius + c.radius).ToArray();
         }
 
         // True when a collider's sphere crosses the ray within maxDistance.
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
         {
             Vector3 along = direction * (1f / direction.magnitude);
-            foreach (Collider c in Engine.Colliders())
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
                 Vector3 toCentre = c.transform.position - origin;
                 float closest = Vector3.Dot(toCentre, along);
