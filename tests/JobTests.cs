@@ -107,10 +107,9 @@ public class JobTests
             Assert.True(play.WaitFor(() => play.WaitingLane() > 0, 60));
             int lane = play.WaitingLane();
             GameObject box = play.scene.queue.lanes[lane - 1].Peek();
-            int queued = play.scene.queue.lanes[lane - 1].Count;
             int number = play.Pick();
             Assert.Same(box, play.Player.holdedBox);
-            Assert.Equal(queued - 1, play.scene.queue.lanes[lane - 1].Count);
+            Assert.DoesNotContain(box, play.scene.queue.lanes[lane - 1]);
             Assert.True(play.Player.holdCharacterObj.activeSelf);
             Assert.Equal(Enumerable.Range(1, 9).Select(k => k == number ? Color.green : Color.red),
                 play.Player.placeHolders.Select(p => p.GetComponent<Renderer>().material.GetColor("_Color")));
@@ -253,7 +252,7 @@ public class JobTests
         using (Play play = new Play())
         {
             play.Start(1);
-            play.Wait(2.5f);
+            play.Wait(1);
             GameObject box = play.scene.queue.startLane[0], crate = play.scene.queue.lowerStartLane[0];
             play.scene.spawner.panicActivate();
             Vector3 boxAt = box.transform.position, crateAt = crate.transform.position;
