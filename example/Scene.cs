@@ -248,15 +248,15 @@ public class Scene
     // does not click.
     public string Click(string method, int? number = null)
     {
+        Button level = data.pageButtons.ElementAtOrDefault(number.GetValueOrDefault() - 1);
+        if (method == "loadLevel" && number != null && !(level && level.interactable))
+            return "Level" + number + (level ? " is locked." : " has no button.");
         Type[] parameters = number == null ? Type.EmptyTypes : new[] { typeof(int) };
         foreach (MonoBehaviour script in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
         {
             MethodInfo m = script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, parameters, null);
             if (m == null || script is dataManager)
                 continue;
-            Button level = data.pageButtons.ElementAtOrDefault(number.GetValueOrDefault() - 1);
-            if (method == "loadLevel" && !(level && level.interactable))
-                return "Level" + number + (level ? " is locked." : " has no button.");
             m.Invoke(script, number == null ? null : new object[] { number.Value });
             return null;
         }

@@ -270,7 +270,7 @@ namespace UnityEngine
             {
                 Vector3 toCentre = c.transform.position - origin;
                 float closest = Vector3.Dot(toCentre, along);
-                float miss = toCentre.magnitude * toCentre.magnitude - closest * closest;
+                float miss = Vector3.Dot(toCentre, toCentre) - closest * closest;
                 if (miss > c.radius * c.radius)
                     continue;
                 float half = (float)Math.Sqrt(c.radius * c.radius - miss);
