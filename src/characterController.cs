@@ -278,6 +278,10 @@ public class characterController : MonoBehaviour {
              unholdCharacterObj.SetActive(true);
 						 pickButton.SetActive(true);
 						 dropButton.SetActive(false);
+						 for (int i = 0; i < 9; i++)
+						 {
+								placeHolders[i].GetComponent<Renderer>().material.SetColor("_Color", yellowColor);
+						 }
         }
       } catch (UnityException e)
     {
@@ -345,6 +349,8 @@ public class characterController : MonoBehaviour {
      moveRightCheck=false;
      pausePanelScore.text="0";
      Time.timeScale=1;
+     pause=false;
+     pausePanel.SetActive(false);
      resetBoxesDataInfoAndCounts();
      spawnManager.clearData();
      queueObj.GetComponent<queueManager>().resetQueue();
@@ -395,6 +401,8 @@ public class characterController : MonoBehaviour {
      moveRightCheck=false;
      pausePanelScore.text="0";
      Time.timeScale=1;
+     pause=false;
+     pausePanel.SetActive(false);
      resetBoxesDataInfoAndCounts();
      lives=3;
      spawnManager.clearData();

@@ -224,6 +224,7 @@ public class dataManager : MonoBehaviour
         // Overwrites the whole file; the defaults for speed and box counts are rewritten each
         // time, not read back.
         File.WriteAllText(Application.persistentDataPath + "/dataFile.txt",jsonData);
+        loadData();
         StartCoroutine(loadDataAfterSave());
      }
 
@@ -293,6 +294,7 @@ public class dataManager : MonoBehaviour
 
         Debug.Log(jsonData);
         File.WriteAllText(Application.persistentDataPath + "/dataFile.txt",jsonData);
+        loadData();
         StartCoroutine(loadDataAfterSave());
      }
 
@@ -361,12 +363,13 @@ public class dataManager : MonoBehaviour
 
         Debug.Log(jsonData);
         File.WriteAllText(Application.persistentDataPath + "/dataFile.txt",jsonData);
+        loadData();
         StartCoroutine(loadDataAfterSave());
      }
 
      IEnumerator loadDataAfterSave()
      {
-      // Reloads one second after a save; giveDataOfLevel still returns pre-save data until then.
+      // Reloads once more one second after a save, which has already been read back.
       yield return new WaitForSeconds(1f);
       loadData();
      }

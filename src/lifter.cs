@@ -271,12 +271,16 @@ public class lifter : MonoBehaviour
     }
 
     /// <summary>
-    /// Does the same setup as liftPallet after the wait, unless a finished level has set gameOver
-    /// meanwhile.
+    /// Does the same setup as liftPallet after the wait and once no lift is moving, unless a
+    /// finished level has set gameOver meanwhile.
     /// </summary>
     IEnumerator addQueue(int lane, GameObject Pallet)
     {
         yield return new WaitForSeconds(timeThreshold);
+        while (moveForward || moveBackward)
+        {
+            yield return null;
+        }
         if (!gameOver)
         {
             currentLane = lane - 1;

@@ -150,13 +150,13 @@ public class palletManager : MonoBehaviour
         boxToThrow = box;
         boxToThrow.transform.parent = gameObject.transform;
         box.name = "boxPlaced";
-        StartCoroutine(DestroyBox());
+        StartCoroutine(DestroyBox(box));
     }
 
-    IEnumerator DestroyBox()
+    IEnumerator DestroyBox(GameObject box)
     {
         yield return new WaitForSeconds(2f);
-        Destroy(boxToThrow);
+        Destroy(box);
         throwBoxToPos = false;
     }
 

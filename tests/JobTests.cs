@@ -158,6 +158,16 @@ public class JobTests
             Assert.True(bin);
             play.Wait(0.5f);
             Assert.False(bin);
+            palletManager binPallet = Play.Find(play.scene.pallets, "Pallet9").GetComponent<palletManager>();
+            GameObject older = new GameObject("BinBox"), newer = new GameObject("BinBox");
+            binPallet.throwBoxToBin(older, 9);
+            play.Wait(1);
+            binPallet.throwBoxToBin(newer, 9);
+            play.Wait(1.1f);
+            Assert.False(older);
+            Assert.True(newer);
+            play.Wait(1);
+            Assert.False(newer);
         }
     }
 

@@ -77,8 +77,10 @@ public class RuleTests
         using (Play play = new Play())
         {
             play.Start(1);
+            play.scene.spawner.currentLevelData.totalBoxes = 32;
             lifter lift = play.scene.lift;
             GameObject first = Play.Find(play.scene.pallets, "Pallet1"), second = Play.Find(play.scene.pallets, "Pallet2");
+            GameObject third = Play.Find(play.scene.pallets, "Pallet3"), fourth = Play.Find(play.scene.pallets, "Pallet4");
             lift.liftPallet(1, first);
             lift.liftPallet(2, second);
             Assert.Equal(8, lift.boxesLifted);
@@ -88,6 +90,16 @@ public class RuleTests
             play.Wait(0.4f);
             Assert.Equal(16, lift.boxesLifted);
             Assert.Same(second, lift.pallet);
+            // The third waits 6 s; the fourth, asked for after 5 s, is still moving when that wait ends.
+            lift.liftPallet(3, third);
+            play.Wait(5);
+            Assert.False(second);
+            lift.liftPallet(4, fourth);
+            play.Wait(1.5f);
+            Assert.Same(fourth, lift.pallet);
+            Assert.True(play.WaitFor(() => !fourth, 10));
+            Assert.Same(third, lift.pallet);
+            Assert.True(play.WaitFor(() => !third, 10));
         }
     }
 
