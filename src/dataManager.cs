@@ -224,7 +224,6 @@ public class dataManager : MonoBehaviour
         // Overwrites the whole file; the defaults for speed and box counts are rewritten each
         // time, not read back.
         File.WriteAllText(Application.persistentDataPath + "/dataFile.txt",jsonData);
-        loadData();
         StartCoroutine(loadDataAfterSave());
      }
 
@@ -294,7 +293,6 @@ public class dataManager : MonoBehaviour
 
         Debug.Log(jsonData);
         File.WriteAllText(Application.persistentDataPath + "/dataFile.txt",jsonData);
-        loadData();
         StartCoroutine(loadDataAfterSave());
      }
 
@@ -363,13 +361,13 @@ public class dataManager : MonoBehaviour
 
         Debug.Log(jsonData);
         File.WriteAllText(Application.persistentDataPath + "/dataFile.txt",jsonData);
-        loadData();
         StartCoroutine(loadDataAfterSave());
      }
 
      IEnumerator loadDataAfterSave()
      {
-      // Reloads once more one second after a save, which has already been read back.
+      // Reads the save back at once, so a second save builds on it, and once more a second later.
+      loadData();
       yield return new WaitForSeconds(1f);
       loadData();
      }
