@@ -92,33 +92,33 @@ public class lifter : MonoBehaviour
                 moveForward = false;
                 moveBackward = false;
 
-                GameObject temp;
+                GameObject newPallet;
                 // Lanes 0–3 get palletPrefab and the rest get palletPrefab2, matching
                 // palletManager, where names Pallet1–Pallet4 hold 8 boxes and higher numbers hold
                 // 12.
                 if (currentLane < 4)
                 {
 
-                    temp = (GameObject)Instantiate(palletPrefab, palletPrefabPoints[currentLane].transform.position,
+                    newPallet = (GameObject)Instantiate(palletPrefab, palletPrefabPoints[currentLane].transform.position,
     Quaternion.identity);
 
                 }
                 else
                 {
-                    temp = (GameObject)Instantiate(palletPrefab2, palletPrefabPoints[currentLane].transform.position,
+                    newPallet = (GameObject)Instantiate(palletPrefab2, palletPrefabPoints[currentLane].transform.position,
     Quaternion.identity);
                 }
                 // The name must stay "Pallet" plus the 1-based lane number, because palletManager
                 // and liftPallet parse it to choose 8 or 12 boxes.
-                temp.name = "Pallet" + (currentLane + 1);
-                temp.transform.parent = palletParent.transform;
-                var tempsire = pallet.transform.GetComponentsInChildren<boxMovement>();
+                newPallet.name = "Pallet" + (currentLane + 1);
+                newPallet.transform.parent = palletParent.transform;
+                var boxesOnPallet = pallet.transform.GetComponentsInChildren<boxMovement>();
 
-                foreach (var temps in tempsire)
+                foreach (var box in boxesOnPallet)
                 {
                     // Boxes riding on the carried pallet are dropped from endLane so the list
                     // keeps no boxes destroyed with it.
-                    que.endLane.Remove(temps.gameObject);
+                    que.endLane.Remove(box.gameObject);
 
                 }
                 Destroy(pallet);

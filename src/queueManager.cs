@@ -153,9 +153,9 @@ public class queueManager : MonoBehaviour
                 }
             }
         }
-        catch (UnityException connectException)
+        catch (UnityException e)
         {
-            Debug.Log("Might be cause:: " + connectException.ToString());
+            Debug.Log("Might be cause:: " + e.ToString());
         }
     }
 
