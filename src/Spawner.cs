@@ -272,9 +272,8 @@ public class Spawner : MonoBehaviour {
 		currentLevelData = new LevelData ();
 		currentLevelData = dataManager.giveDataOfLevel (gameLevel);
 		binBoxCount = gameLevel - 1;
-		// One box in four may be wrong, so 10 total boxes gives 2; integer division already floors
-		// the value.
-		wrongBoxCount = int.Parse (Mathf.Floor (currentLevelData.totalBoxes / 4).ToString ());
+		// One box in four may be wrong, so 10 total boxes gives 2.
+		wrongBoxCount = currentLevelData.totalBoxes / 4;
 		// Unlike clearDataForRetry, this also deactivates the spawner.
 		gameObject.SetActive(false);
 	}
@@ -288,7 +287,7 @@ public class Spawner : MonoBehaviour {
 		currentLevelData = new LevelData ();
 		currentLevelData = dataManager.giveDataOfLevel (gameLevel);
 		binBoxCount = gameLevel - 1;
-		wrongBoxCount = int.Parse (Mathf.Floor (currentLevelData.totalBoxes / 4).ToString ());
+		wrongBoxCount = currentLevelData.totalBoxes / 4;
 	}
 	
 	/// <summary>
@@ -308,7 +307,7 @@ public class Spawner : MonoBehaviour {
 		currentLevelData = new LevelData ();
 		currentLevelData = dataManager.giveDataOfLevel (gameLevel);
 		binBoxCount = gameLevel - 1;
-		wrongBoxCount = int.Parse (Mathf.Floor (currentLevelData.totalBoxes / 4).ToString ());
+		wrongBoxCount = currentLevelData.totalBoxes / 4;
 		gameOverScreen.SetActive (false);
 		retryScreen.SetActive (false);
 		StartCoroutine (decideBinBoxSpawning ());
@@ -332,7 +331,7 @@ public class Spawner : MonoBehaviour {
 		currentLevelData = new LevelData ();
 		currentLevelData = dataManager.giveDataOfLevel (gameLevel);
 		binBoxCount = gameLevel - 1;
-		wrongBoxCount = int.Parse (Mathf.Floor (currentLevelData.totalBoxes / 4).ToString ());
+		wrongBoxCount = currentLevelData.totalBoxes / 4;
 		gameOverScreen.SetActive (false);
 		StartCoroutine (decideBinBoxSpawning ());
 		StartCoroutine ("spawnBox");

@@ -167,7 +167,7 @@ public class characterController : MonoBehaviour {
               // The lane comes from the box name with "Box" stripped, so box objects must be named
               // "Box1" to "Box8"; any other suffix makes int.Parse throw. Bin boxes always map to
               // lane 9.
-              boxLaneNo = int.Parse(holdedBox.gameObject.name.Replace("Box", string.Empty).ToString());
+              boxLaneNo = int.Parse(holdedBox.name.Replace("Box", string.Empty));
             }
             else
             {
@@ -190,7 +190,7 @@ public class characterController : MonoBehaviour {
             // pallet number minus one.
             if (currentPallet && int.Parse(currentPallet.name.Replace("Pallet", string.Empty)) > 0 && int.Parse(currentPallet.name.Replace("Pallet", string.Empty)) < 10)
             {
-                queueObj.GetComponent<queueManager>().DequeueLane(int.Parse(currentPallet.name.Replace("Pallet",string.Empty).ToString())-1);
+                queueObj.GetComponent<queueManager>().DequeueLane(int.Parse(currentPallet.name.Replace("Pallet",string.Empty))-1);
             }
             pickButton.SetActive(false);
             dropButton.SetActive(true);
@@ -227,11 +227,11 @@ public class characterController : MonoBehaviour {
 		    // pallet keeps the box in hand.
 		    if(holdingBox && currentPallet && !((holdedBox.name.Contains("Bin"))))
         {
-             if(holdingBox && boxLaneNo==(int.Parse(currentPallet.name.Replace("Pallet",string.Empty).ToString())))
+             if(holdingBox && boxLaneNo==(int.Parse(currentPallet.name.Replace("Pallet",string.Empty))))
              {
 							 if(boxLaneNo<5 && currentPallet.GetComponent<palletManager>().BoxFillCount<7)
 							 {
-									 currentPallet.GetComponent<palletManager>().throwBox(holdedBox,int.Parse(currentPallet.name.Replace("Pallet",string.Empty).ToString()));
+									 currentPallet.GetComponent<palletManager>().throwBox(holdedBox,int.Parse(currentPallet.name.Replace("Pallet",string.Empty)));
 		               holdedBox = null;
 		               holdingBox = false;
 		               holdCharacterObj.SetActive(false);
@@ -251,7 +251,7 @@ public class characterController : MonoBehaviour {
 							 }
 							 else if(boxLaneNo>4 && currentPallet.GetComponent<palletManager>().BoxFillCount<11)
 							 {
-								 currentPallet.GetComponent<palletManager>().throwBox(holdedBox,int.Parse(currentPallet.name.Replace("Pallet",string.Empty).ToString()));
+								 currentPallet.GetComponent<palletManager>().throwBox(holdedBox,int.Parse(currentPallet.name.Replace("Pallet",string.Empty)));
 								 holdedBox = null;
 								 holdingBox = false;
 								 holdCharacterObj.SetActive(false);
@@ -269,7 +269,7 @@ public class characterController : MonoBehaviour {
 							 }
 		         }
 		    }
-        else if(holdingBox && currentPallet && (boxLaneNo==(int.Parse(currentPallet.name.Replace("Pallet",string.Empty).ToString()))))
+        else if(holdingBox && currentPallet && (boxLaneNo==(int.Parse(currentPallet.name.Replace("Pallet",string.Empty)))))
         {
              currentPallet.GetComponent<palletManager>().throwBoxToBin(holdedBox,9);
              holdedBox = null;

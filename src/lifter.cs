@@ -252,7 +252,7 @@ public class lifter : MonoBehaviour
             moveTowardPalletPoint.z = 42.5f;
             moveForward = true;
             //increasing lifted boxes count
-            if (int.Parse(pallet.name.Replace("Pallet", string.Empty).ToString()) < 5)
+            if (int.Parse(pallet.name.Replace("Pallet", string.Empty)) < 5)
             {
                 boxesLifted += 8;
             }
@@ -290,7 +290,7 @@ public class lifter : MonoBehaviour
             moveTowardPalletPoint.z = 42.5f;
             moveForward = true;
             //increasing lifted boxes count
-            if (int.Parse(pallet.name.Replace("Pallet", string.Empty).ToString()) < 5)
+            if (int.Parse(pallet.name.Replace("Pallet", string.Empty)) < 5)
             {
                 boxesLifted += 8;
             }

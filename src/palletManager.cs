@@ -39,10 +39,10 @@ public class palletManager : MonoBehaviour
         throwBoxToPos = false;
 
         boxesPos = transform.FindChild("BoxesPositions").gameObject;
-        lifter = GameObject.FindGameObjectWithTag("lifter").gameObject;
+        lifter = GameObject.FindGameObjectWithTag("lifter");
         // Numbers above 8 get one slot, 1–4 get eight, and 5–8 get twelve. Slots are children of
         // BoxesPositions named "1", "2", and so on.
-        if (int.Parse(name.Replace("Pallet", string.Empty).ToString()) > 8)
+        if (int.Parse(name.Replace("Pallet", string.Empty)) > 8)
         {
             positions = new Transform[1];
             for (int i = 0; i < 1; i++)
@@ -50,7 +50,7 @@ public class palletManager : MonoBehaviour
                 positions[i] = boxesPos.transform.FindChild((i + 1).ToString());
             }
         }
-        else if (int.Parse(name.Replace("Pallet", string.Empty).ToString()) < 5)
+        else if (int.Parse(name.Replace("Pallet", string.Empty)) < 5)
         {
             positions = new Transform[8];
             for (int i = 0; i < 8; i++)
@@ -66,7 +66,7 @@ public class palletManager : MonoBehaviour
                 positions[i] = boxesPos.transform.FindChild((i + 1).ToString());
             }
         }
-        score = GameObject.FindGameObjectWithTag("scoreLabel").GetComponent<UnityEngine.UI.Text>();
+        score = GameObject.FindGameObjectWithTag("scoreLabel").GetComponent<Text>();
     }
 
     // Update is called once per frame
@@ -99,7 +99,7 @@ public class palletManager : MonoBehaviour
         // 7×10+20 = 90, a large one 11×5+20 = 75.
         BoxFillCount++;
         //score
-        if (int.Parse(name.Replace("Pallet", string.Empty).ToString()) < 5)
+        if (int.Parse(name.Replace("Pallet", string.Empty)) < 5)
         {
             if (BoxFillCount == 7)
             {
@@ -112,7 +112,7 @@ public class palletManager : MonoBehaviour
             }
         }
 
-        if (int.Parse(name.Replace("Pallet", string.Empty).ToString()) >= 5)
+        if (int.Parse(name.Replace("Pallet", string.Empty)) >= 5)
         {
             if (BoxFillCount == 11)
             {
@@ -123,12 +123,12 @@ public class palletManager : MonoBehaviour
                 score.text = (int.Parse(score.text) + 5).ToString();
             }
         }
-        if (BoxFillCount == 7 && int.Parse(name.Replace("Pallet", string.Empty).ToString()) < 5)
+        if (BoxFillCount == 7 && int.Parse(name.Replace("Pallet", string.Empty)) < 5)
         {
             // lane passes through unchanged, and liftPallet treats it as 1-based.
             lifter.GetComponent<lifter>().liftPallet(lane, gameObject);
         }
-        else if (BoxFillCount == 11 && int.Parse(name.Replace("Pallet", string.Empty).ToString()) >= 5)
+        else if (BoxFillCount == 11 && int.Parse(name.Replace("Pallet", string.Empty)) >= 5)
         {
             lifter.GetComponent<lifter>().liftPallet(lane, gameObject);
         }

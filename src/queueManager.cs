@@ -172,12 +172,12 @@ public class queueManager : MonoBehaviour
         foreach (var g in startLane)
         {
             if (g != null)
-                Destroy(g.gameObject);
+                Destroy(g);
         }
         foreach (var g in endLane)
         {
             if (g != null)
-                Destroy(g.gameObject);
+                Destroy(g);
         }
 
         startLane.Clear();

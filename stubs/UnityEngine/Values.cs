@@ -138,14 +138,6 @@ namespace UnityEngine
         }
     }
 
-    public static class Mathf
-    {
-        public static float Floor(float f)
-        {
-            return (float)Math.Floor(f);
-        }
-    }
-
     public static class Random
     {
         static readonly System.Random source = new System.Random();
