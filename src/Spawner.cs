@@ -268,8 +268,6 @@ public class Spawner : MonoBehaviour {
 		gameOver = false;
 		totalBoxesCount = 0;
 		dataM.loadData ();
-		// The new LevelData is replaced straight away by the level's data from dataManager.
-		currentLevelData = new LevelData ();
 		currentLevelData = dataManager.giveDataOfLevel (gameLevel);
 		binBoxCount = gameLevel - 1;
 		// One box in four may be wrong, so 10 total boxes gives 2.
@@ -284,7 +282,6 @@ public class Spawner : MonoBehaviour {
 		gameOver = false;
 		totalBoxesCount = 0;
 		dataM.loadData ();
-		currentLevelData = new LevelData ();
 		currentLevelData = dataManager.giveDataOfLevel (gameLevel);
 		binBoxCount = gameLevel - 1;
 		wrongBoxCount = currentLevelData.totalBoxes / 4;
@@ -304,7 +301,6 @@ public class Spawner : MonoBehaviour {
 		gameOver = false;
 		totalBoxesCount = 0;
 		dataM.loadData ();
-		currentLevelData = new LevelData ();
 		currentLevelData = dataManager.giveDataOfLevel (gameLevel);
 		binBoxCount = gameLevel - 1;
 		wrongBoxCount = currentLevelData.totalBoxes / 4;
@@ -328,7 +324,6 @@ public class Spawner : MonoBehaviour {
 		gameOver = false;
 		totalBoxesCount = 0;
 		dataM.loadData ();
-		currentLevelData = new LevelData ();
 		currentLevelData = dataManager.giveDataOfLevel (gameLevel);
 		binBoxCount = gameLevel - 1;
 		wrongBoxCount = currentLevelData.totalBoxes / 4;
