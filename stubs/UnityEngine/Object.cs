@@ -94,11 +94,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         internal override bool gone
         {
             get { return destroyed; }
